@@ -95,7 +95,10 @@ namespace Turbine {
 				} catch (Exception err) {
 					throw err;
 				}
-				context.Response.BinaryWrite(byBuffer);
+				// An empty body writes nothing: Mono's BinaryWrite refuses an empty array.
+				if (outSize > 0) {
+					context.Response.BinaryWrite(byBuffer);
+				}
 				return true;
 			}
 			// Returns false when no HTTP context is present, for example outside a request, and
@@ -997,20 +1000,13 @@ namespace Turbine {
 			if (m_turbine == null) {
 				return false;
 			}
-			IntPtr mKey = Marshal.StringToHGlobalAuto(key);
-			// Generation goes ahead only when CheckLicense returns exactly 1. Any other result
-			// makes this method return false without throwing.
-			bool noLicense = TurbineNative.CheckLicense(m_turbine, (ushort*)mKey.ToPointer(), 14) != 1;
-			Marshal.FreeHGlobal(mKey);
-			if (noLicense) {
+			if (!hasLicense()) {
 				return false;
 			}
-			IntPtr mMediaType = Marshal.StringToHGlobalAuto(mediaType);
 			// The media type string is turned into a family type before the file is written. An
 			// empty mediaType, which the one-argument overload passes, is left to the native side
 			// to interpret.
-			int familyType = TurbineNative.GetFamilyType(m_turbine, (ushort*)mMediaType.ToPointer());
-			Marshal.FreeHGlobal(mMediaType);
+			int familyType = getFamilyType(mediaType);
 			IntPtr mFilename = Marshal.StringToHGlobalAuto(filename);
 			int done = TurbineNative.GenerateToFile(m_turbine, (ushort*)mFilename.ToPointer(), familyType);
 			Marshal.FreeHGlobal(mFilename);
@@ -1088,9 +1084,7 @@ namespace Turbine {
 			if (m_turbine == null) {
 				return false;
 			}
-			IntPtr mMediaType = Marshal.StringToHGlobalAuto(mediaType);
-			int familyType = TurbineNative.GetFamilyType(m_turbine, (ushort*)mMediaType.ToPointer());
-			Marshal.FreeHGlobal(mMediaType);
+			int familyType = getFamilyType(mediaType);
 			IntPtr mReference = Marshal.StringToHGlobalAuto(reference);
 			IntPtr mExpires = Marshal.StringToHGlobalAuto(expires);
 			int done = TurbineNative.CacheMedia(m_turbine, (ushort*)mReference.ToPointer(), (ushort*)mExpires.ToPointer(), familyType);
