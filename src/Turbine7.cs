@@ -743,9 +743,8 @@ namespace Turbine {
 			}
 			IntPtr mDataSetName = Marshal.StringToHGlobalAuto(dataSetName);
 			IntPtr mColumns = Marshal.StringToHGlobalAuto(columns);
-			// The result of MakeDataSet is not checked here, and neither are the AddDataSetRow
-			// results below. This method returns true once every row has been sent.
-			TurbineNative.MakeDataSet(m_turbine, (ushort*)mDataSetName.ToPointer(), (ushort*)mColumns.ToPointer());
+			// This method returns false if MakeDataSet or any AddDataSetRow below fails.
+			bool success = TurbineNative.MakeDataSet(m_turbine, (ushort*)mDataSetName.ToPointer(), (ushort*)mColumns.ToPointer()) != 0;
 			row = 0;
 			if (row < dataTable.Rows.Count) {
 				do {
@@ -765,14 +764,16 @@ namespace Turbine {
 						} while (i < dataTable.Columns.Count);
 					}
 					mData = Marshal.StringToHGlobalAuto(data);
-					TurbineNative.AddDataSetRow(m_turbine, (ushort*)((IntPtr)mData).ToPointer());
+					if (TurbineNative.AddDataSetRow(m_turbine, (ushort*)((IntPtr)mData).ToPointer()) == 0) {
+						success = false;
+					}
 					Marshal.FreeHGlobal(mData);
 					row = row + 1;
 				} while (row < dataTable.Rows.Count);
 			}
 			Marshal.FreeHGlobal(mDataSetName);
 			Marshal.FreeHGlobal(mColumns);
-			return true;
+			return success;
 		}
 		
 		/// <summary>
@@ -789,7 +790,7 @@ namespace Turbine {
 				do {
 					// Once one table has failed, later tables are still converted, but success
 					// stays false. The caller gets false if any table failed.
-					if (success && DataSetFromDataTable(dotNetDataSet.Tables[t])) {
+					if (DataSetFromDataTable(dotNetDataSet.Tables[t]) && success) {
 						success = true;
 					} else {
 						success = false;
@@ -835,7 +836,7 @@ namespace Turbine {
 			}
 			IntPtr mDataSetName = Marshal.StringToHGlobalAuto(dataSetName);
 			IntPtr mColumns = Marshal.StringToHGlobalAuto(columns);
-			TurbineNative.MakeDataSet(m_turbine, (ushort*)mDataSetName.ToPointer(), (ushort*)mColumns.ToPointer());
+			bool success = TurbineNative.MakeDataSet(m_turbine, (ushort*)mDataSetName.ToPointer(), (ushort*)mColumns.ToPointer()) != 0;
 			row = 0;
 			// Only the rows visible in the view are counted. A view that filters out every row
 			// still creates the DataSet, with its columns and no rows.
@@ -860,14 +861,16 @@ namespace Turbine {
 						} while (i < dataView.Table.Columns.Count);
 					}
 					mData = Marshal.StringToHGlobalAuto(data);
-					TurbineNative.AddDataSetRow(m_turbine, (ushort*)((IntPtr)mData).ToPointer());
+					if (TurbineNative.AddDataSetRow(m_turbine, (ushort*)((IntPtr)mData).ToPointer()) == 0) {
+						success = false;
+					}
 					Marshal.FreeHGlobal(mData);
 					row = row + 1;
 				} while (row < dataView.Count);
 			}
 			Marshal.FreeHGlobal(mDataSetName);
 			Marshal.FreeHGlobal(mColumns);
-			return true;
+			return success;
 		}
 		
 		/// <summary>

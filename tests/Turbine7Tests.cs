@@ -200,6 +200,13 @@ public class Turbine7Tests : IDisposable {
 		Assert.True(turbine.DataSetFromDataView(new DataView(cities, "size < 5", "size", DataViewRowState.CurrentRows), "view"));
 		Assert.Equal(2, turbine.GetDataSetRowCount("view"));
 		Assert.Equal("Braga Porto", turbine.GetDataSetValue("view", "name", 0) + " " + turbine.GetDataSetValue("view", "name", 1));
+		DataSet failing = new DataSet();
+		failing.Tables.Add("people").Columns.Add("Last, First");
+		failing.Tables[0].Rows.Add("Doe, John");
+		failing.Tables.Add("pets").Columns.Add("pet");
+		failing.Tables[1].Rows.Add("Rex");
+		turbine.DataSetFromDataSet(failing);
+		Assert.Equal("Rex", turbine.GetDataSetValue("pets", "pet", 0));
 	}
 
 	[Fact]
