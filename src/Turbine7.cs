@@ -191,21 +191,17 @@ namespace Turbine {
 			m_isIEForceFamilyType = 6;
 			// Localize for US "en-us"
 			System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-us");
-			// Declare properties variables
-			VarHash purpleHash;
 			// Var and Variable are separate hash objects, but both point back at this component,
 			// so either one writes to the same native variables.
 			Var = new VarHash();
 			Var.target = this;
-			purpleHash = new VarHash();
-			Variable = purpleHash;
-			purpleHash.target = this;
+			Variable = new VarHash();
+			Variable.target = this;
 			m_template = "";
 			m_width = 550;
 			m_height = 400;
 			// The default background is white, as the Color summary states.
-			Color lightYellow = ColorTranslator.FromHtml("White");
-			m_color = lightYellow;
+			m_color = ColorTranslator.FromHtml("White");
 			m_frameRate = 12;
 			m_compress = 1;
 			m_protect = true;
