@@ -48,7 +48,7 @@ namespace Turbine {
 			mT = m_turbine;
 			if (mT != null) {
 				TurbineNative.Destroy(mT);
-				TurbineNative.Delete((void*)mT);
+				TurbineNative.Delete(mT);
 				m_turbine = null;
 			}
 		}
@@ -413,7 +413,7 @@ namespace Turbine {
 				return null;
 			}
 			mName = Marshal.StringToHGlobalAuto(name);
-			wValue = ((ushort *)TurbineNative.GetVar(m_turbine, (ushort*)mName.ToPointer()));
+			wValue = TurbineNative.GetVar(m_turbine, (ushort*)mName.ToPointer());
 			Marshal.FreeHGlobal(mName);
 			// The native value is copied into a managed string, so later native changes do not
 			// affect the returned value.
@@ -722,7 +722,7 @@ namespace Turbine {
 			string columns = "";
 			int row;
 			string aColumn, data;
-			IntPtr mData = new IntPtr(0);
+			IntPtr mData = IntPtr.Zero;
 			i = 0;
 			// The do-while loops are each guarded by an if, so a table with no columns gives an
 			// empty column list and a table with no rows adds no rows.
@@ -760,7 +760,7 @@ namespace Turbine {
 						} while (i < dataTable.Columns.Count);
 					}
 					mData = Marshal.StringToHGlobalAuto(data);
-					if (TurbineNative.AddDataSetRow(m_turbine, (ushort*)((IntPtr)mData).ToPointer()) == 0) {
+					if (TurbineNative.AddDataSetRow(m_turbine, (ushort*)mData.ToPointer()) == 0) {
 						success = false;
 					}
 					Marshal.FreeHGlobal(mData);
@@ -817,7 +817,7 @@ namespace Turbine {
 			string columns = "";
 			int row;
 			string aColumn, data;
-			IntPtr mData = new IntPtr(0);
+			IntPtr mData = IntPtr.Zero;
 			i = 0;
 			if (i < dataView.Table.Columns.Count) {
 				do {
@@ -857,7 +857,7 @@ namespace Turbine {
 						} while (i < dataView.Table.Columns.Count);
 					}
 					mData = Marshal.StringToHGlobalAuto(data);
-					if (TurbineNative.AddDataSetRow(m_turbine, (ushort*)((IntPtr)mData).ToPointer()) == 0) {
+					if (TurbineNative.AddDataSetRow(m_turbine, (ushort*)mData.ToPointer()) == 0) {
 						success = false;
 					}
 					Marshal.FreeHGlobal(mData);
@@ -973,7 +973,7 @@ namespace Turbine {
 			ushort * wValue;
 			IntPtr mDataSetName = Marshal.StringToHGlobalAuto(dataSetName);
 			IntPtr mColumnName = Marshal.StringToHGlobalAuto(columnName);
-			wValue = ((ushort *)TurbineNative.GetDataSetValue(m_turbine, (ushort*)mDataSetName.ToPointer(), (ushort*)mColumnName.ToPointer(), (uint)rowNumber));
+			wValue = TurbineNative.GetDataSetValue(m_turbine, (ushort*)mDataSetName.ToPointer(), (ushort*)mColumnName.ToPointer(), rowNumber);
 			Marshal.FreeHGlobal(mDataSetName);
 			Marshal.FreeHGlobal(mColumnName);
 			// A null pointer from the native side means the cell could not be read and is turned
