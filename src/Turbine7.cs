@@ -110,10 +110,10 @@ namespace Turbine {
 			// Every native string is copied into unmanaged memory and freed right after the call.
 			// The native side must not keep these pointers.
 			IntPtr mName = Marshal.StringToHGlobalAuto(name);
-			int found = TurbineNative.GetVarFlag(m_turbine, (ushort*)mName.ToPointer(), 0);
+			int flag = TurbineNative.GetVarFlag(m_turbine, (ushort*)mName.ToPointer(), 0);
 			Marshal.FreeHGlobal(mName);
 			// Any non-zero flag from the native side counts as true.
-			if (found == 0) {
+			if (flag == 0) {
 				return false;
 			}
 			return true;
@@ -718,7 +718,7 @@ namespace Turbine {
 		/// </summary>
 		public unsafe bool DataSetFromDataTable(System.Data.DataTable dataTable, string dataSetName) {
 			int i;
-			string comma, value;
+			string quote, value;
 			string columns = "";
 			int row;
 			string aColumn, data;
@@ -750,11 +750,11 @@ namespace Turbine {
 						do {
 							value = dataTable.Rows[row][i].ToString();
 							if (i == 0) {
-								comma = "\u001F";
-								data = data + comma + value + comma;
+								quote = "\u001F";
+								data = data + quote + value + quote;
 							} else {
-								comma = "\u001F";
-								data = data + "," + comma + value + comma;
+								quote = "\u001F";
+								data = data + "," + quote + value + quote;
 							}
 							i = i + 1;
 						} while (i < dataTable.Columns.Count);
@@ -813,7 +813,7 @@ namespace Turbine {
 		/// </summary>
 		public unsafe bool DataSetFromDataView(DataView dataView, string dataSetName) {
 			int i;
-			string comma, value;
+			string quote, value;
 			string columns = "";
 			int row;
 			string aColumn, data;
@@ -847,11 +847,11 @@ namespace Turbine {
 							// from the underlying table.
 							value = dataView[row][i].ToString();
 							if (i == 0) {
-								comma = "\u001F";
-								data = data + comma + value + comma;
+								quote = "\u001F";
+								data = data + quote + value + quote;
 							} else {
-								comma = "\u001F";
-								data = data + "," + comma + value + comma;
+								quote = "\u001F";
+								data = data + "," + quote + value + quote;
 							}
 							i = i + 1;
 						} while (i < dataView.Table.Columns.Count);
