@@ -8,8 +8,8 @@ using System.Web.Hosting;
 using Turbine;
 using Xunit;
 
-// One test a job of the component, through new Turbine7() as a caller uses it, then the error
-// paths the jobs rest on.
+// One test for each thing the component does, through new Turbine7() as a caller uses it, then
+// the error paths those rest on.
 public class Turbine7Tests : IDisposable {
 	private Turbine7 turbine = new Turbine7();
 	private string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
